@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps a reference to a base transform.
+/// </summary>
+public class DismemberedPart : MonoBehaviour {
+
+	public Transform BaseTransform;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PerformanceSetup : MonoBehaviour {
+
+	static bool doneSetup = false;
+
+	void Awake() {
+		if(doneSetup)
+			return;
+	}
+}
