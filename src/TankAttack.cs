@@ -42,7 +42,7 @@ public class TankAttack : ActorAttack {
 	
 		// Targets other than the player are hit at once with 0 and released, and movement resumes.
 		if (target.GetType() != typeof(PlayerAttackTarget)) {
-			target.OnAttack(this, 0);
+			target.OnAttack(this, 0, null, null);
 			trigger.AttackRelease(this);
 			
 			if (mov != null) {
