@@ -102,7 +102,7 @@ namespace UnityEngine
 		{
 			if (assetMode > 0) { go.isAsset = true; assets.Add(go); return; }
 			objects.Add(go);
-			if (loading || holdWake > 0) toWake.Add(go);
+			if (loading) toWake.Add(go);
 		}
 		internal static bool CanWake(GameObject go) { return !go.isAsset && !loading && holdWake == 0 && go.activeInHierarchy; }
 
@@ -276,8 +276,8 @@ namespace UnityEngine
 			{
 				GameObject go = (GameObject)o;
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToArray()) DestroyNow(c);
 				go.destroyed = true;
+				foreach (Component c in go.components.ToArray()) DestroyNow(c);
 				Transform p = go.transform._parent;
 				if (p != null) p.children.Remove(go.transform);
 				objects.Remove(go);

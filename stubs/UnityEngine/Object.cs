@@ -60,7 +60,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return active && (transform?.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
 			if (active == value) return;

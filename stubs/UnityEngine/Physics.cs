@@ -20,9 +20,11 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		public Vector3 center;
 		internal abstract Vector3 ClosestPoint(Vector3 p);
-		internal Vector3 Center(Vector3 center) { return transform.TransformPoint(center); }
-		internal float MaxScale { get { Vector3 s = transform.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
+		internal abstract float Bound { get; }
+		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+				internal float MaxScale { get { Vector3 s = transform.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
 		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.destroyed; } }
 		public Rigidbody attachedRigidbody { get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; } }
 
@@ -31,6 +33,9 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			if (!Live) return false;
 			if ((ClosestPoint(ray.origin) - ray.origin).sqrMagnitude < 1e-10f) return false;
+			Vector3 toCenter = WorldCenter - ray.origin;
+			float along = Vector3.Dot(toCenter, ray.direction);
+			if ((toCenter - ray.direction * along).sqrMagnitude > Bound * Bound || along < -Bound) return false;
 			float t = 0;
 			Vector3 last = ray.origin;
 			for (int i = 0; i < 200 && t <= maxDistance; i++)
@@ -51,11 +56,11 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
+		internal override float Bound { get { return radius * MaxScale; } }
 		internal override Vector3 ClosestPoint(Vector3 p)
 		{
-			Vector3 c = Center(center), d = p - c;
+			Vector3 c = WorldCenter, d = p - c;
 			float r = radius * MaxScale;
 			return d.magnitude <= r ? p : c + d.normalized * r;
 		}
@@ -63,8 +68,8 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
+		internal override float Bound { get { return Vector3.Scale(size, transform.lossyScale).magnitude * 0.5f; } }
 		internal override Vector3 ClosestPoint(Vector3 p)
 		{
 			Vector3 l = transform.InverseTransformPoint(p) - center, e = size * 0.5f;
@@ -75,9 +80,9 @@ namespace UnityEngine
 
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f, height = 2;
 		public int direction = 1;
+		internal override float Bound { get { return Mathf.Max(height * 0.5f, radius) * MaxScale; } }
 		internal override Vector3 ClosestPoint(Vector3 p)
 		{
 			Vector3 axis = direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward;
@@ -159,7 +164,9 @@ namespace UnityEngine
 
 		static bool Overlap(Collider a, Collider b)
 		{
-			Vector3 p = a.transform.position, q = p;
+			float reach = a.Bound + b.Bound;
+			if ((a.WorldCenter - b.WorldCenter).sqrMagnitude > reach * reach) return false;
+			Vector3 p = a.WorldCenter, q = p;
 			for (int i = 0; i < 12; i++) { q = b.ClosestPoint(p); p = a.ClosestPoint(q); }
 			return (p - q).sqrMagnitude < 1e-6f;
 		}
@@ -175,14 +182,15 @@ namespace UnityEngine
 				if (r.angularVelocity.sqrMagnitude > 0) r.rotation = Quaternion.Euler(r.angularVelocity * Mathf.Rad2Deg * dt) * r.rotation;
 			}
 			Collider[] all = Colliders(-1).ToArray();
+			Dictionary<Collider, Rigidbody> bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
 			HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
 			foreach (Collider a in all)
 			{
-				Rigidbody body = a.attachedRigidbody;
+				Rigidbody body = bodies[a];
 				if (body == null) continue;
 				foreach (Collider b in all)
 				{
-					if (b.attachedRigidbody == body || !(a.isTrigger || b.isTrigger || !body.isKinematic) || !Overlap(a, b)) continue;
+					if (bodies[b] == body || !(a.isTrigger || b.isTrigger || !body.isKinematic) || !Overlap(a, b)) continue;
 					if (a.isTrigger || b.isTrigger)
 					{
 						triggers.Add((a, b));
