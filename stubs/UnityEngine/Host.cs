@@ -17,8 +17,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in World.objects.Concat(World.assets)) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
-			World.objects.Clear(); World.assets.Clear(); World.components.Clear(); World.coroutines.Clear();
+			foreach (GameObject go in World.objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
+			World.objects.Clear(); World.components.Clear(); World.coroutines.Clear();
 			World.pendingDestroy.Clear(); World.toWake.Clear(); World.scenes.Clear(); World.resources.Clear(); World.layers.Clear();
 			World.pendingLevel = null; World.frame = 0; World.fixedClock = 0; World.triggerPairs.Clear(); World.collisionPairs.Clear();
 			Time.timeScale = 1; Time.time = 0; Time.realtimeSinceStartup = 0; Time.deltaTime = 0;
@@ -81,7 +81,7 @@ namespace UnityEngine
 
 	internal static class World
 	{
-		internal static List<GameObject> objects = new List<GameObject>(), assets = new List<GameObject>();
+		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Component> components = new List<Component>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> pendingDestroy = new List<Object>();
@@ -100,7 +100,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			if (assetMode > 0) { go.isAsset = true; assets.Add(go); return; }
+			if (assetMode > 0) { go.isAsset = true; return; }
 			objects.Add(go);
 			if (loading) toWake.Add(go);
 		}
