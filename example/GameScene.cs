@@ -30,7 +30,7 @@ public static class GameScene
 
 		// Effects
 		GameObject burst = Fx("Dismember-Burst", false, typeof(CFX2_AutoRotate)), splat = Fx("Blood-Splat", false);
-		GameObject dust = Fx("Launch-Dust", true), bloodPool = Fx("Blood-Pool", true), ratPuff = Fx("Rat-Puff", false);
+		GameObject dust = Fx("Launch-Dust", true), bloodPool = Fx("Blood-Pool", true);
 		GameObject splatter = Host.Prefab(() =>
 		{
 			GameObject go = Make("Splatter", null, typeof(Rigidbody), typeof(SphereCollider), typeof(SplatterProjectile));
@@ -42,11 +42,11 @@ public static class GameScene
 
 		// Animator controllers
 		RuntimeAnimatorController zombieAnim = new RuntimeAnimatorController("Zombie")
-			.State("Base Layer", "Walk", 1).State("Base Layer", "Idle", 1).State("Base Layer", "Run", 0.6f).State("Base Layer", "Attack", 2)
+			.State("Base Layer", "Walk", 1).State("Base Layer", "Idle", 1).State("Base Layer", "Run", 0.6f).State("Base Layer", "Attack", 1.6f)
 			.State("Wiggle", "Wiggle", 1.3f)
 			.Switch(null, "Attack", "attack").Switch("Attack", "Idle", "attack", false)
 			.Switch("Walk", "Idle", "idle").Switch("Run", "Idle", "idle").Switch("Idle", "Walk", "idle", false).Switch("Walk", "Run", "run")
-			.Event("Attack", 1.2f, "OnAttackAnimation", 1f);
+			.Event("Attack", 1f, "OnAttackAnimation", 1f);
 		RuntimeAnimatorController npcAnim = new RuntimeAnimatorController("NPC")
 			.State("Base Layer", "Walk", 1).State("Base Layer", "Idle", 1).State("Base Layer", "Die", 1, false, "Dead").State("Base Layer", "Dead", 1)
 			.Switch("Walk", "Die", "dead").Switch("Idle", "Die", "dead").Switch("Walk", "Idle", "idle").Switch("Idle", "Walk", "idle", false);
@@ -96,13 +96,13 @@ public static class GameScene
 			GameObject go = EnemyRoot("Zombie", typeof(CapsuleCollider), typeof(ZombieMovement), typeof(ZombieAnimation), typeof(ZombieAttack), typeof(ZombieDamage),
 				typeof(DismembermentLocations), typeof(MatchBones), typeof(RagdollController), typeof(SplatterLauncher), typeof(ZombieLaunchMovement), typeof(ParticleTrigger));
 			Capsule(go, 0.35f, 1.8f);
-			Walker(go, 1.2f, 3f, 0.7f, 0.5f);
+			Walker(go, 1.4f, 3f, 0.7f, 0.5f);
 			GameObject model = Make("Model", go.transform, typeof(Animator), typeof(ZombieMessagePasser));
 			model.layer = 0;
 			model.Get<Animator>().runtimeAnimatorController = zombieAnim;
 			SkinnedMeshRenderer body = Mesh<SkinnedMeshRenderer>("Zombie-full", model, zombieMat, true);
 			body.gameObject.AddComponent<TextureVarier>();
-			Mesh<MeshRenderer>("Zombie-eyes", model, Mat("Zombie-Eyes"), true);
+			Mesh<MeshRenderer>("Zombie-eyes", model, Mat("Zombie-Eyes"), true, 1.7f);
 			SkinnedMeshRenderer headless = Mesh<SkinnedMeshRenderer>("Zombie-headless", model, zombieMat, false);
 			SkinnedMeshRenderer armlessL = Mesh<SkinnedMeshRenderer>("Zombie-armless-L", model, zombieMat, false);
 			SkinnedMeshRenderer armlessR = Mesh<SkinnedMeshRenderer>("Zombie-armless-R", model, zombieMat, false);
@@ -121,6 +121,7 @@ public static class GameScene
 			go.Get<ZombieDamage>().majorData = major;
 			go.Get<RagdollController>().ragdollPrefab = ragdoll;
 			go.Get<SplatterLauncher>().projectilePrefab = splatter;
+			go.Get<SplatterLauncher>().count = 3;
 			go.Get<ZombieLaunchMovement>().particlesPrefab = dust;
 			go.Get<ParticleTrigger>().particlesPrefab = bloodPool;
 			return go;
@@ -159,7 +160,7 @@ public static class GameScene
 		{
 			GameObject go = Make("Rat-Dead", null, typeof(Rigidbody), typeof(RagdollTimeout));
 			go.Get<RagdollTimeout>().waitTime = 1;
-			Mesh<MeshRenderer>("Rat-Body", go, ratMat, true);
+			Mesh<MeshRenderer>("Rat-Body", go, ratMat, true, 0);
 			return go;
 		});
 		GameObject rats = Host.Prefab(() =>
@@ -295,7 +296,6 @@ public static class GameScene
 		saw.maxSpeed = 8;
 		saw.acceleration = 80;
 		saw.drag = 0.05f;
-		saw.braking = 0.5f;
 		saw.attackSource = mainCam.transform;
 		dingus.Get<AttackAudio>().attackHit = new AudioClip("Chainsaw-Hit", 0.4f);
 		AudioSource[] engine = dingus.GetComponents<AudioSource>();
@@ -314,7 +314,7 @@ public static class GameScene
 		ZombieSpawn spawn = player.Get<ZombieSpawn>();
 		spawn.startEncounters = new[] { "npc-walk", "zombie-single", "rats-run", "tank" };
 		spawn.forcedEncounters = new[] { new ZombieSpawn.ForcedEncounter { encounter = "zombie-launch", time = 40 } };
-		spawn.startSpawnTime = 5;
+		spawn.startSpawnTime = 6;
 		spawn.endSpawnTime = 3;
 		player.Get<StallHandler>().minigamePrefab = minigame;
 		player.Get<StallHandler>().dingus = saw;
@@ -400,7 +400,10 @@ public static class GameScene
 	static GameObject Make(string name, Transform parent, params Type[] components)
 	{
 		GameObject go = new GameObject(name, components);
-		if (parent != null) { go.transform.parent = parent; go.layer = parent.gameObject.layer; }
+		if (parent == null) return go;
+		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
+		go.layer = parent.gameObject.layer;
 		return go;
 	}
 	static GameObject At(this GameObject go, float x, float y, float z = 0) { go.transform.localPosition = new Vector3(x, y, z); return go; }
@@ -456,9 +459,10 @@ public static class GameScene
 	}
 	static void Menu(string name, Type controller, params string[] buttons)
 	{
-		GameObject menu = Hud(name, null, 0, 0, 500, 100 + 80 * buttons.Length, controller);
+		GameObject menu = Make(name, null, controller);
+		menu.layer = UI;
 		for (int i = 0; i < buttons.Length; i++)
-			Text("Label", Button(buttons[i], menu.transform, 0, 40 * (buttons.Length - 1) - 80 * i, 150, 60, typeof(ButtonController)).transform, buttons[i]);
+			Button(buttons[i], menu.transform, 0, 40 * (buttons.Length - 1) - 80 * i, 150, 60, typeof(ButtonController));
 	}
 
 	static GameObject Fx(string name, bool pooled, params Type[] extra)
@@ -472,9 +476,9 @@ public static class GameScene
 			return go;
 		});
 	}
-	static T Mesh<T>(string name, GameObject parent, Material material, bool enabled) where T : Renderer
+	static T Mesh<T>(string name, GameObject parent, Material material, bool enabled, float height = 1.2f) where T : Renderer
 	{
-		T r = Make(name, parent.transform, typeof(T)).Get<T>();
+		T r = Make(name, parent.transform, typeof(T)).At(0, height).Get<T>();
 		r.sharedMaterial = material;
 		r.enabled = enabled;
 		return r;

@@ -70,7 +70,7 @@ namespace UnityEngine
 					p = cam.WorldToScreenPoint(c.transform.position);
 				}
 				bool off = p.z < 0 || p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height;
-				sb.AppendLine(Path(c.transform) + " " + text + " @ " + Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y) + (off ? " off-screen" : ""));
+				sb.AppendLine(Path(c.transform) + " " + text + (p.z < 0 ? "" : " @ " + Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y)) + (off ? " off-screen" : ""));
 			}
 			foreach (AudioSource s in World.Live<AudioSource>())
 				if (s.isPlaying && s.gameObject.activeInHierarchy) sb.AppendLine("sound " + s.clip.name + " (" + s.name + ") volume " + s.volume.ToString("0.00"));
@@ -232,11 +232,10 @@ namespace UnityEngine
 		}
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
-			bool engine = from.GetType().Assembly == typeof(World).Assembly;
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (!engine && !f.IsPublic) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsNotSerialized || (!f.IsPublic && t.Assembly != typeof(World).Assembly) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (from is Transform) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
@@ -338,7 +337,7 @@ namespace UnityEngine
 				Behaviour b = c as Behaviour;
 				if (b == null || b.started || !b.Running) continue;
 				b.started = true;
-				if (b is MonoBehaviour) Call(b, "Start", null);
+				if (b is MonoBehaviour) Guarded(b, "Start");
 			}
 		}
 		static void Each(string method)
@@ -346,8 +345,14 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && b.started && b.Running && Method(b.GetType(), method) != null) Call(b, method, null);
+				if (b != null && b.started && b.Running && Method(b.GetType(), method) != null) Guarded(b, method);
 			}
+		}
+		// Like the engine: an exception in a frame callback is logged and the frame goes on.
+		static void Guarded(Behaviour b, string method)
+		{
+			try { Call(b, method, null); }
+			catch (Exception e) { Debug.LogError(e.GetType().Name + " in " + b.GetType().Name + "." + method + ": " + e.Message); }
 		}
 
 		static void LoadLevel()
