@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class GameScene
 {
-	const int UI = 5, Effects = 8, Enemy = 9, PickupLayer = 10, Environment = 11;
+	const int UI = 5, Effects = 8, Enemy = 9, PickupLayer = 10, Environment = 11, Splatter = 13;
 
 	static readonly Dictionary<string, string> tutorials = new Dictionary<string, string>
 	{
@@ -24,6 +24,8 @@ public static class GameScene
 	{
 		Host.NameLayer(0, "Default"); Host.NameLayer(UI, "UI"); Host.NameLayer(Effects, "Effects"); Host.NameLayer(Enemy, "Enemy");
 		Host.NameLayer(PickupLayer, "Pickup"); Host.NameLayer(Environment, "Environment"); Host.NameLayer(12, "3DOverlay");
+		Host.NameLayer(Splatter, "Splatter");
+		for (int i = 0; i < 32; i++) if (i != Environment) Physics.IgnoreLayerCollision(Splatter, i);
 
 		TextAsset ratAtlas = Resources.Load<TextAsset>("rat-atlas");
 		Material zombieMat = Mat("Zombie"), npcMat = Mat("NPC"), tankMat = Mat("Tank"), ratMat = Mat("Rat");
@@ -34,6 +36,7 @@ public static class GameScene
 		GameObject splatter = Host.Prefab(() =>
 		{
 			GameObject go = Make("Splatter", null, typeof(Rigidbody), typeof(SphereCollider), typeof(SplatterProjectile));
+			go.layer = Splatter;
 			go.Get<SphereCollider>().radius = 0.05f;
 			go.Get<SplatterProjectile>().particlesPrefab = splat;
 			Make("Drops", go.transform, typeof(ParticleSystem));
@@ -117,6 +120,7 @@ public static class GameScene
 				Loc("Leg-R", b[6], new Vector3(0.16f, 0.85f, 0.16f), new Vector3(0, -0.42f, 0), true, null, null),
 			};
 			go.Get<MatchBones>().entries = new[] { Match("Hips", b[0]), Match("Spine", b[1]), Match("Head", b[2]) };
+			go.Get<ZombieAttack>().attackStandDistance = 2;
 			go.Get<ZombieDamage>().dismembermentBurst = burst;
 			go.Get<ZombieDamage>().majorData = major;
 			go.Get<RagdollController>().ragdollPrefab = ragdoll;
@@ -187,7 +191,7 @@ public static class GameScene
 			go.Get<BoxCollider>().center = new Vector3(0, 1.2f, 0);
 			go.Get<BoxCollider>().size = new Vector3(1.6f, 2.4f, 1);
 			go.Get<Animator>().runtimeAnimatorController = tankAnim;
-			Walker(go, 1.2f, 1.2f, 0.8f, 0.8f);
+			Walker(go, 2.8f, 2.8f, 0.8f, 0.8f);
 			Mesh<MeshRenderer>("Tank-Body", go, tankMat, true);
 			for (int i = 0; i < 2; i++)
 			{
@@ -278,14 +282,14 @@ public static class GameScene
 		ground.layer = Environment;
 		ground.Get<BoxCollider>().size = new Vector3(60, 1, 80);
 		ground.Get<MeshRenderer>().sharedMaterial = Mat("Ground");
-		GameObject run = Make("RunTrigger", null, typeof(BoxCollider), typeof(RunTrigger)).At(4, 1, 8);
-		run.Get<BoxCollider>().size = new Vector3(6, 2, 6);
+		GameObject run = Make("RunTrigger", null, typeof(BoxCollider), typeof(RunTrigger)).At(5, 1, 23);
+		run.Get<BoxCollider>().size = new Vector3(4, 2, 4);
 		run.Get<BoxCollider>().isTrigger = true;
 		ZombieLaunchTrigger launch = Make("ZombieLaunchTrigger", null, typeof(ZombieLaunchTrigger)).Get<ZombieLaunchTrigger>();
-		launch.triggers = new[] { new Vector3(-3, 0, 12) };
+		launch.triggers = new[] { new Vector3(-6, 0, 21) };
 		launch.triggerRadius = 0.75f;
-		Make("LaunchTarget-L", null, typeof(ZombieLaunchTarget)).At(-1.2f, 0, 1.4f);
-		Make("LaunchTarget-R", null, typeof(ZombieLaunchTarget)).At(1.2f, 0, 1.4f);
+		Make("LaunchTarget-L", null, typeof(ZombieLaunchTarget)).At(-1.2f, 0, 1.4f).Get<ZombieLaunchTarget>().arrivalDistance = 10;
+		Make("LaunchTarget-R", null, typeof(ZombieLaunchTarget)).At(1.2f, 0, 1.4f).Get<ZombieLaunchTarget>().arrivalDistance = 10;
 		Make("TutorialIndicatorSpawner", null, typeof(TutorialIndicatorSpawner)).Get<TutorialIndicatorSpawner>().prefab = arrow;
 
 		// Player and the chainsaw marker
@@ -312,7 +316,7 @@ public static class GameScene
 		player.Get<AttackTrigger>().attackerSpread = 1.2f;
 		player.Get<AmmoTracker>().maximumAmmo = 100;
 		ZombieSpawn spawn = player.Get<ZombieSpawn>();
-		spawn.startEncounters = new[] { "npc-walk", "zombie-single", "rats-run", "tank" };
+		spawn.startEncounters = new[] { "npc-walk", "zombie-single", "rats-run", "tank", "zombie-launch" };
 		spawn.forcedEncounters = new[] { new ZombieSpawn.ForcedEncounter { encounter = "zombie-launch", time = 40 } };
 		spawn.startSpawnTime = 6;
 		spawn.endSpawnTime = 3;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>Starts a fresh world through the start program and plays it with typed commands.</summary>
 static class Play
 {
-	public static void Start() { Host.Reset(); Program.Start(); }
+	public static void Start() { Host.Reset(); UnityEngine.Random.InitState(1); Program.Start(); }
 
 	public static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 
@@ -21,10 +21,16 @@ static class Play
 		return condition();
 	}
 
+	/// <summary>Plays on like Until, tapping Continue on the tutorial popups that hold the game.</summary>
+	public static bool UntilDismissing(Func<bool> condition, float seconds)
+	{
+		return Until(() => { if (Time.timeScale == 0) Dismiss(); return condition(); }, seconds);
+	}
+
 	/// <summary>Taps Continue while a tutorial popup shows, since each popup shows only once a run.</summary>
 	public static void Dismiss()
 	{
-		while (Host.Screen().Contains("/ContinueButton SpriteRenderer @")) Run("tap 640 260");
+		while (System.Text.RegularExpressions.Regex.IsMatch(Host.Screen(), "^Tutorial-[^/]*/ContinueButton SpriteRenderer @ 640,260", System.Text.RegularExpressions.RegexOptions.Multiline)) Run("tap 640 260");
 	}
 
 	public static string Screen { get { return Host.Screen(); } }

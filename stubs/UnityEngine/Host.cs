@@ -20,7 +20,7 @@ namespace UnityEngine
 			foreach (GameObject go in World.objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			World.objects.Clear(); World.components.Clear(); World.coroutines.Clear();
 			World.pendingDestroy.Clear(); World.toWake.Clear(); World.scenes.Clear(); World.resources.Clear(); World.layers.Clear();
-			World.pendingLevel = null; World.frame = 0; World.fixedClock = 0; World.triggerPairs.Clear(); World.collisionPairs.Clear();
+			World.pendingLevel = null; World.frame = 0; World.fixedClock = 0; World.triggerPairs.Clear(); World.collisionPairs.Clear(); Physics.ignored.Clear();
 			Time.timeScale = 1; Time.time = 0; Time.realtimeSinceStartup = 0; Time.deltaTime = 0;
 			PlayerPrefs.values.Clear(); Input.Reset(); QuitRequested = false;
 		}

@@ -145,6 +145,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+		public static void IgnoreLayerCollision(int layer1, int layer2) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
 
 		static IEnumerable<Collider> Colliders(int mask) { return World.Live<Collider>().Where(c => c.Live && (mask & (1 << c.gameObject.layer)) != 0); }
 
@@ -190,7 +192,7 @@ namespace UnityEngine
 				if (body == null) continue;
 				foreach (Collider b in all)
 				{
-					if (bodies[b] == body || !(a.isTrigger || b.isTrigger || !body.isKinematic) || !Overlap(a, b)) continue;
+					if (bodies[b] == body || !(a.isTrigger || b.isTrigger || !body.isKinematic) || ignored.Contains((a.gameObject.layer, b.gameObject.layer)) || !Overlap(a, b)) continue;
 					if (a.isTrigger || b.isTrigger)
 					{
 						triggers.Add((a, b));
