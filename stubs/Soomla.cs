@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace Soomla.Store {
 	public interface IStoreAssets {
-		int GetVersion();
-		VirtualCurrency[] GetCurrencies();
-		VirtualGood[] GetGoods();
-		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 		NonConsumableItem[] GetNonConsumableItems();
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutBounce }
-	public enum LoopType { none, pingPong }
+	public enum LoopType { pingPong }
 	enum Kind { Move, Rotate, Scale, Punch, Shake }
 
 	Kind kind;

@@ -398,8 +398,8 @@ namespace UnityEngine
 		public static int height { get; internal set; } = 720;
 	}
 
-	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape }
+	public enum TouchPhase { Began }
 	public struct Touch { public Vector2 position; public TouchPhase phase; }
 
 	public static class Input
@@ -462,9 +462,8 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		internal static Dictionary<string, int> values = new Dictionary<string, int>();
-		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static int GetInt(string key) { return values.TryGetValue(key, out int v) ? v : 0; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void Save() { }
 	}
 
 	public static class Debug
@@ -472,13 +471,13 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
 	}
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; }
+		public static Color color { set { } }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 }

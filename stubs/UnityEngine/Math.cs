@@ -11,10 +11,7 @@ public struct Vector2 {
 	public static Vector2 one { get { return new Vector2(1, 1); } }
 	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-	public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator *(float d, Vector2 a) { return a * d; }
-	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 }
@@ -42,7 +39,6 @@ public struct Vector3 {
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 	public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-	public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 	public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 }
@@ -111,7 +107,6 @@ public struct Quaternion {
 public static class Mathf {
 	public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
 	public static float Abs(float f) { return Math.Abs(f); }
-	public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 	public static float Min(float a, float b) { return a < b ? a : b; }
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
@@ -119,7 +114,6 @@ public static class Mathf {
 	public static float Clamp(float f, float min, float max) { return f < min ? min : f > max ? max : f; }
 	public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 	public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-	public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 	public static float Sin(float f) { return (float)Math.Sin(f); }
 	public static float Cos(float f) { return (float)Math.Cos(f); }
 	public static float Tan(float f) { return (float)Math.Tan(f); }
@@ -129,42 +123,32 @@ public static class Mathf {
 	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = t * t * (3 - 2 * t); return from + (to - from) * t; }
 	public static float PingPong(float t, float length) { t %= length * 2; if (t < 0) t += length * 2; return length - Abs(t - length); }
-	public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8); }
 }
 
 public struct Color {
 	public float r, g, b, a;
-	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
+	public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
 	public static Color white { get { return new Color(1, 1, 1); } }
-	public static Color black { get { return new Color(0, 0, 0); } }
 	public static Color red { get { return new Color(1, 0, 0); } }
 	public static Color green { get { return new Color(0, 1, 0); } }
 	public static Color cyan { get { return new Color(0, 1, 1); } }
 	public static Color magenta { get { return new Color(1, 0, 1); } }
-	public static Color clear { get { return new Color(0, 0, 0, 0); } }
 }
 
 public struct Rect {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 }
 
 public struct Bounds {
 	public Vector3 center, extents;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-	public Vector3 size { get { return extents * 2; } set { extents = value * 0.5f; } }
+	public Vector3 size { get { return extents * 2; } }
 	public Vector3 min { get { return center - extents; } }
 	public Vector3 max { get { return center + extents; } }
 	public bool Contains(Vector3 p) {
 		Vector3 lo = min, hi = max;
 		return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-	}
-	public void Encapsulate(Vector3 p) {
-		Vector3 lo = min, hi = max;
-		lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
-		hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
-		center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
 	}
 }
 
@@ -180,13 +164,6 @@ public struct Plane {
 	public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
 	public Plane(Vector3 a, Vector3 b, Vector3 c) : this(Vector3.Cross(b - a, c - a), a) { }
 	public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(normal, p) + distance; }
-	public bool Raycast(Ray ray, out float enter) {
-		float vd = Vector3.Dot(ray.direction, normal);
-		enter = 0;
-		if (Mathf.Approximately(vd, 0)) return false;
-		enter = (-Vector3.Dot(ray.origin, normal) - distance) / vd;
-		return enter > 0;
-	}
 }
 
 public struct Keyframe {

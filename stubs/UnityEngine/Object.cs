@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,8 +22,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
-		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { if (obj != null) World.pendingDestroy.Add(obj); }
 		public static void DontDestroyOnLoad(Object obj)
@@ -50,7 +47,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -104,22 +100,18 @@ namespace UnityEngine
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public bool CompareTag(string t) { return tag == t; }
 
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!World.Send(this, method, value, false) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
 		}
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void BroadcastMessage(string method, SendMessageOptions options)
 		{
-			if (!World.Send(this, method, value, true) && options == SendMessageOptions.RequireReceiver)
+			if (!World.Send(this, method, null, true) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + method + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -133,7 +125,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
@@ -141,9 +132,9 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public bool CompareTag(string t) { return gameObject.tag == t; }
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
+		public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
 		public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, null, options); }
-		public void BroadcastMessage(string method, SendMessageOptions options) { gameObject.BroadcastMessage(method, null, options); }
+		public void BroadcastMessage(string method, SendMessageOptions options) { gameObject.BroadcastMessage(method, options); }
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
@@ -230,12 +221,10 @@ namespace UnityEngine
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)

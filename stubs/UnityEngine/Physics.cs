@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 
 	public struct RaycastHit
 	{
@@ -14,7 +14,7 @@ namespace UnityEngine
 		public Transform transform { get { return collider.transform; } }
 	}
 	public struct ContactPoint { public Vector3 point, normal; }
-	public class Collision { public ContactPoint[] contacts; public Collider collider; public GameObject gameObject { get { return collider.gameObject; } } }
+	public class Collision { public ContactPoint[] contacts; public Collider collider; }
 
 	public abstract class Collider : Component
 	{
@@ -127,13 +127,8 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Scaled(force, mode); }
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Scaled(torque, mode); }
-		Vector3 Scaled(Vector3 f, ForceMode mode)
-		{
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) f = f / mass;
-			return mode == ForceMode.Force || mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime : f;
-		}
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
+		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += torque / mass; }
 	}
 
 	public class CharacterJoint : Component
@@ -150,7 +145,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders(int mask) { return World.Live<Collider>().Where(c => c.Live && (mask & (1 << c.gameObject.layer)) != 0); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = -1)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			bool any = false;

@@ -59,14 +59,13 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Bounds bounds { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
 			Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0);
-			return new Sprite { texture = texture, rect = rect, bounds = new Bounds(center, size), name = texture.name };
+			return new Sprite { rect = rect, bounds = new Bounds(center, size), name = texture.name };
 		}
 	}
 
@@ -78,7 +77,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { if (!instanced && sharedMaterial != null) { sharedMaterial = new Material(sharedMaterial); instanced = true; } return sharedMaterial; }
-			set { sharedMaterial = value; instanced = true; }
 		}
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -108,13 +106,13 @@ namespace UnityEngine
 		public float duration = 1, startLifetime = 1;
 		float aliveUntil = float.MinValue;
 		internal override void OnWake() { if (playOnAwake) Play(false); }
-		public void Play(bool withChildren = true)
+		public void Play(bool withChildren)
 		{
 			aliveUntil = loop ? float.MaxValue : Time.time + duration + startLifetime;
 			if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false);
 		}
 		public void Stop() { aliveUntil = Mathf.Min(aliveUntil, Time.time + startLifetime); }
-		public bool IsAlive(bool withChildren = true)
+		public bool IsAlive(bool withChildren)
 		{
 			return Time.time < aliveUntil || (withChildren && Children().Any(p => p.IsAlive(false)));
 		}
