@@ -177,9 +177,9 @@ public class CombatTests
 	public void FlippedPathsMirrorEachPointAndAreKeptForReuse()
 	{
 		Play.Start();
-		Guid cross = new Guid("6d1f8a52-3c4e-4b7a-9e21-0a5c7d3b1e04");
+		Guid cross = new Guid("6d1f8a52-3c4e-4b7a-9e21-0a5c7d3b1e07");
 		List<Vector3> flipped = PathManager.getPath(cross, true);
-		Assert.True(Near(flipped[0], new Vector3(-7, 0, 12)) && Near(flipped[1], new Vector3(-0.5f, 0, 8)) && Near(flipped[2], new Vector3(10, 0, 8)));
+		Assert.True(Near(flipped[0], new Vector3(-7, 0, 12)) && Near(flipped[1], new Vector3(-0.5f, 0, 8)) && Near(flipped[2], new Vector3(6, 0, 26)));
 		Assert.Same(flipped, PathManager.getPath(cross, true));
 		Assert.True(Near(PathManager.getPath(cross, false)[0], new Vector3(7, 0, 12)));
 		// Beyond pointB a point reflects across the plane through pointA and pointB; nearer it mirrors in x about pointB.
