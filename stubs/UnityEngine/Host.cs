@@ -148,10 +148,8 @@ namespace UnityEngine
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new object[] { hasArg || arg != null ? Convert(arg, ps[0].ParameterType) : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-			object result;
-			try { result = m.Invoke(c, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-			if (result is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)result);
+			try { m.Invoke(c, args); }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 			return true;
 		}
 		static object Convert(object arg, Type to)
@@ -170,31 +168,17 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { owner = owner };
-			co.stack.Push(routine);
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 		static void Step(Coroutine co)
 		{
-			while (!co.done)
-			{
-				if (co.owner == null || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
-				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext())
-				{
-					co.stack.Pop();
-					if (co.stack.Count == 0) co.done = true;
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-				co.waitFor = y;
-				co.frame = y is WaitForSeconds ? 0 : (y is WaitForEndOfFrame && !inEndOfFrame ? frame : frame + 1);
-				if (y is WaitForSeconds) co.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-				return;
-			}
+			if (co.owner == null || !co.owner.gameObject.activeInHierarchy || !co.routine.MoveNext()) { co.done = true; return; }
+			object y = co.waitFor = co.routine.Current;
+			co.frame = y is WaitForEndOfFrame && !inEndOfFrame ? frame : frame + 1;
+			if (y is WaitForSeconds) co.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
 		}
 		static void Resume(Func<Coroutine, bool> ready)
 		{
@@ -316,7 +300,7 @@ namespace UnityEngine
 			Time.deltaTime = dt;
 			RunStarts();
 			Each("Update");
-			Resume(c => c.waitFor == null ? c.frame <= frame : c.waitFor is WaitForSeconds ? Time.time >= c.waitUntil - 1e-5f : c.waitFor is Coroutine && ((Coroutine)c.waitFor).done);
+			Resume(c => c.waitFor == null ? c.frame <= frame : c.waitFor is WaitForSeconds && Time.time >= c.waitUntil - 1e-5f);
 			foreach (Component c in components.ToArray()) if (!c.destroyed && c.awoken && c.gameObject.activeInHierarchy) c.Tick();
 			inEndOfFrame = true;
 			Resume(c => c.waitFor is WaitForEndOfFrame && c.frame <= frame);

@@ -175,7 +175,7 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object waitFor;
 		internal int frame;
 		internal float waitUntil;
