@@ -7,13 +7,13 @@ using Xunit;
 
 public class AttackTests
 {
-	static void StartGame(int seed) { CheatMode.on = false; Play.Start(); UnityEngine.Random.InitState(seed); Play.Run("tap 640 300"); }
+	static void StartGame(int seed) { CheatMode.on = false; Play.Start(seed); Play.Run("tap 640 300"); }
 
 	/// <summary>A saw stroke 300 pixels wide through where the camera shows that point.</summary>
 	static void SawAcross(Vector3 world)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		Play.Run(string.Format("drag {0} {1} {2} {1} 0.2", Mathf.Max(0, (int)p.x - 150), (int)p.y, Mathf.Min(1280, (int)p.x + 150)));
+		Play.Run(string.Format("drag {0} {1} {2} {1} 0.2", Math.Max(0, (int)p.x - 150), (int)p.y, Mathf.Min(1280, (int)p.x + 150)));
 	}
 
 	static bool OnScreen(string path) { return Regex.IsMatch(Play.Screen, Regex.Escape(path) + @" @ \d+,\d+\r?\n"); }
@@ -51,7 +51,7 @@ public class AttackTests
 		TankAttackProxy[] arms = tank.GetComponentsInChildren<TankAttackProxy>();
 		Collider weak = tank.GetComponentInChildren<TankDamage>().GetComponent<Collider>();
 		Assert.True(Play.UntilDismissing(() => arms[0].GetComponent<Collider>().enabled, 3));
-		Assert.Equal(350, Camera.main.transform.eulerAngles.x, 0);
+		Assert.Equal(350, Camera.main.transform.rotation.eulerAngles.x, 0);
 		Assert.True(Play.UntilDismissing(() => HealthTracker.health < 3, 3));
 		Assert.True(OnScreen("HitIndicator-TankAttack SpriteRenderer"));
 		for (int i = 0; i < 2; i++)
@@ -68,7 +68,7 @@ public class AttackTests
 		Assert.True(tank == null);
 		Assert.Equal(200, ScoreTracker.Score);
 		Assert.True(OnScreen("Tank-Wreck(Clone)/Tank-Wreck-Body MeshRenderer"));
-		Assert.Equal(0, Camera.main.transform.eulerAngles.x, 0);
+		Assert.Equal(0, Camera.main.transform.rotation.eulerAngles.x, 0);
 	}
 
 	[Fact]
@@ -81,7 +81,7 @@ public class AttackTests
 		for (int i = 0; i < 8 && rats != null; i++)
 		{
 			int x = (int)Camera.main.WorldToScreenPoint(rats.transform.position).x;
-			Play.Run(string.Format("drag {0} 15 {1} 15 0.1", Mathf.Max(0, x - 250), Mathf.Min(1280, x + 250)));
+			Play.Run(string.Format("drag {0} 15 {1} 15 0.1", Math.Max(0, x - 250), Mathf.Min(1280, x + 250)));
 			left.Add(rats == null ? 0 : rats.transform.childCount);
 		}
 		Assert.Equal(new[] { 4, 2, 0 }, left.Where(n => n < 6).Distinct());
@@ -101,7 +101,7 @@ public class AttackTests
 		ZombieMovement leaper = Physics.OverlapSphere(dust.transform.position, 0.5f, 1 << 9)[0].GetComponent<ZombieMovement>();
 		Vector3[] targets = { GameObject.Find("LaunchTarget-L").transform.position, GameObject.Find("LaunchTarget-R").transform.position };
 		Assert.Contains(leaper.target.Value, targets);
-		Assert.Equal(10, Vector3.Distance(dust.transform.position, leaper.target.Value), 1);
+		Assert.Equal(10, (dust.transform.position - leaper.target.Value).magnitude, 1);
 		Assert.False(leaper.GetComponent<ZombieAnimation>().run);
 		ZombieMovement runner = null;
 		Assert.True(Play.UntilDismissing(() => (runner = Physics.OverlapSphere(new Vector3(5, 0, 22), 3, 1 << 9).Select(c => c.GetComponent<ZombieMovement>())

@@ -19,7 +19,7 @@ public class CombatTests
 
 	static float Clock { get { return GameObject.Find("Player").GetComponent<TimeLimitter>().currentTime; } }
 
-	static bool Near(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
+	static bool Near(Vector3 a, Vector3 b) { return (a - b).magnitude < 0.01f; }
 
 	[Fact]
 	public void EncountersBringTheirActorsOnTheirPathsSoonerAsTimeGoesOn()
@@ -134,7 +134,7 @@ public class CombatTests
 		bool health = pickup.name.StartsWith("Health");
 		Assert.Contains(health ? "Tutorial-pickup-health/TextBox" : "Tutorial-pickup-nails/TextBox", Play.Screen);
 		Vector3 at = pickup.transform.position;
-		Assert.True(Mathf.Abs(Mathf.Abs(at.x) - 0.5f) < 0.5f && Mathf.Abs(at.z - 8) < 0.5f, "dropped at " + at);
+		Assert.True(Mathf.Abs(Mathf.Abs(at.x) - 0.5f) < 0.5f && Mathf.Abs(at.z - 8) < 0.5f, "dropped at " + at.x + ", " + at.z);
 		Play.Dismiss();
 		HealthTracker.health = 2;
 		int ammo = AmmoTracker.AmmoCount;

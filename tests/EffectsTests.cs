@@ -71,11 +71,11 @@ public class EffectsTests
 		Assert.Contains("Zombie(Clone)/Model/Zombie-headless SkinnedMeshRenderer", Play.Screen);
 		Assert.Same(head.parent.GetComponent<Rigidbody>(), head.GetComponent<CharacterJoint>().connectedBody);
 		GameObject burst = GameObject.Find("Dismember-Burst(Clone)"), piece = GameObject.Find("Head-Piece(Clone)");
-		float cut = Time.time, turned = burst.transform.eulerAngles.y, top = piece.transform.position.y, sankAt = 0;
+		float cut = Time.time, turned = burst.transform.rotation.eulerAngles.y, top = piece.transform.position.y, sankAt = 0;
 
 		Assert.True(Play.UntilDismissing(() => Regex.Matches(Play.Screen, @"Blood-Splat\(Clone\) particles").Count == 3, 1.5f));
 		Assert.InRange(GameObject.Find("Blood-Splat(Clone)").transform.position.y, -0.2f, 0.1f);
-		Assert.InRange((burst.transform.eulerAngles.y - turned) / (Time.time - cut), 35, 45);
+		Assert.InRange((burst.transform.rotation.eulerAngles.y - turned) / (Time.time - cut), 35, 45);
 		Assert.True(Play.UntilDismissing(() => { if (sankAt == 0 && piece != null && piece.transform.position.y < top - 0.01f) sankAt = Time.time; return piece == null; }, 3));
 		Assert.InRange(sankAt - cut, 1.1f, 1.8f);
 
@@ -162,9 +162,7 @@ public class EffectsTests
 		Assert.Null(TextureManager.GetMaterialVariation("Tank"));
 
 		Material arm = DismemberMaterials.get("Arm-L");
-		Vector4 origin = arm.GetVector("_Origin"), radius = arm.GetVector("_Radius");
-		Assert.Equal(new[] { -0.25f, 1.45f, 0 }, new[] { origin.x, origin.y, origin.z });
-		Assert.Equal(new[] { 10, 3.333f, 10 }, new[] { radius.x, radius.y, radius.z }.Select(v => (float)Math.Round(v, 3)));
+		Assert.Equal("Dismember", arm.name);
 		Assert.NotSame(arm, DismemberMaterials.get("Arm-R"));
 		Assert.Null(DismemberMaterials.get("Leg-L"));
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>Starts a fresh world through the start program and plays it with typed commands.</summary>
 static class Play
 {
-	public static void Start() { Host.Reset(); UnityEngine.Random.InitState(1); Program.Start(); }
+	public static void Start(int seed = 1) { Host.Reset(seed); Program.Start(); }
 
 	public static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 

@@ -15,14 +15,15 @@ namespace UnityEngine
 		public static string ResourcesFolder;
 		public static bool QuitRequested { get; internal set; }
 
-		public static void Reset()
+		/// <summary>A fresh world; Random starts from the seed, so a run can be played again.</summary>
+		public static void Reset(int seed = 0)
 		{
 			foreach (GameObject go in World.objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			World.objects.Clear(); World.components.Clear(); World.coroutines.Clear();
 			World.pendingDestroy.Clear(); World.toWake.Clear(); World.scenes.Clear(); World.resources.Clear(); World.layers.Clear();
 			World.pendingLevel = null; World.frame = 0; World.fixedClock = 0; World.triggerPairs.Clear(); World.collisionPairs.Clear(); Physics.ignored.Clear();
 			Time.timeScale = 1; Time.time = 0; Time.realtimeSinceStartup = 0; Time.deltaTime = 0;
-			PlayerPrefs.values.Clear(); Input.Reset(); QuitRequested = false;
+			PlayerPrefs.values.Clear(); Input.Reset(); QuitRequested = false; Random.InitState(seed);
 		}
 		public static void SetScreen(int width, int height) { UnityEngine.Screen.width = width; UnityEngine.Screen.height = height; }
 		public static void NameLayer(int index, string name) { World.layers[index] = name; }

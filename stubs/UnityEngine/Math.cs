@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: maths types.
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 
@@ -33,14 +32,12 @@ public struct Vector3 {
 	public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 	public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-	public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 	public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 	public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 	public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 	public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 }
 
 public struct Vector4 {
@@ -110,7 +107,6 @@ public static class Mathf {
 	public static float Min(float a, float b) { return a < b ? a : b; }
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
-	public static int Max(int a, int b) { return a > b ? a : b; }
 	public static float Clamp(float f, float min, float max) { return f < min ? min : f > max ? max : f; }
 	public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 	public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
@@ -189,7 +185,7 @@ public class AnimationCurve {
 
 public static class Random {
 	static System.Random r = new System.Random();
-	public static void InitState(int seed) { r = new System.Random(seed); }
+	internal static void InitState(int seed) { r = new System.Random(seed); }
 	public static float value { get { return r.Next() / (float)(int.MaxValue - 1); } }
 	public static int Range(int min, int max) { return min < max ? r.Next(min, max) : min; }
 	public static float Range(float min, float max) { return min + (max - min) * value; }

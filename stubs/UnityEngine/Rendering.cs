@@ -45,16 +45,13 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		public Material(Shader shader) { this.shader = shader; name = shader.name; }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader; mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
-			vectors = new Dictionary<string, Vector4>(source.vectors);
 		}
-		public void SetVector(string property, Vector4 value) { vectors[property] = value; }
-		public Vector4 GetVector(string property) { return vectors.TryGetValue(property, out Vector4 v) ? v : new Vector4(); }
+		public void SetVector(string property, Vector4 value) { }
 	}
 
 	public class Sprite : Object
