@@ -53,7 +53,7 @@ public static class GameScene
 		RuntimeAnimatorController npcAnim = new RuntimeAnimatorController("NPC")
 			.State("Base Layer", "Walk", 1).State("Base Layer", "Idle", 1).State("Base Layer", "Die", 1, false, "Dead").State("Base Layer", "Dead", 1)
 			.Switch("Walk", "Die", "dead").Switch("Idle", "Die", "dead").Switch("Walk", "Idle", "idle").Switch("Idle", "Walk", "idle", false);
-		// After a block the swings go on in "Recoil"; once staggered they also run inside "Vulnerable", since no bool is ever cleared.
+		// After a block the swings go on in "Recoil"; a stagger plays "Vulnerable" once, while "vulnerable" is set.
 		RuntimeAnimatorController tankAnim = new RuntimeAnimatorController("Tank")
 			.State("Base Layer", "Walk", 1.5f).State("Base Layer", "Idle", 1).State("Base Layer", "Attack", 4).State("Base Layer", "Recoil", 3)
 			.State("Base Layer", "Vulnerable", 3, false, "Attack")

@@ -25,7 +25,7 @@ public class BuildInfo : MonoBehaviour
 	public static bool IsDevelopment { get { return Branch == "Unknown" || Branch == "development"; } }
 	public static bool IsDemo { get { return Branch == "demo"; } }
 	public static bool IsRelease { get { return Branch == "release"; } }
-	public static bool IsMaster 	{ get { return Branch == "release"; } }
+	public static bool IsMaster 	{ get { return Branch == "master"; } }
 	
 	/// <summary>
 	/// Defaults are set first, so any early return leaves "Unknown" and -1.

@@ -46,7 +46,7 @@ public class GameCamera : MonoBehaviour {
 				iTween.RotateTo(gameObject, tweenArgs);
 
 				// Go back to the original position
-				transform.position = Vector3.Lerp(transform.position, startPos, 0.5f);
+				transform.position = startPos;
 			}
 
 			// Tank stuff

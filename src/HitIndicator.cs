@@ -46,7 +46,7 @@ public class HitIndicator : MonoBehaviour
             maxTime = key.time;
         }
         
-        curveTimeScale = (1 / maxTime) / showTime;
+        curveTimeScale = maxTime / showTime;
         // Normalises alpha so the curve's highest key gives the full base alpha. For example, a
         // peak of 0.5 gives a scale of 2.
         curveHeightScale = 1 / maxHeight;

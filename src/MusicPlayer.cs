@@ -21,6 +21,7 @@ public class MusicPlayer : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if (_instance != null) {
+			enabled = false;
 			Destroy(gameObject);
 			return;
 		} else {

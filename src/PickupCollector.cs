@@ -11,6 +11,7 @@ public class PickupCollector : MonoBehaviour {
 	}
 	
 	bool OnTap( Vector2 location ) {
+		if( !enabled ) return false;
 		// Touch coordinates come in height-normalised units and are scaled back to pixels here.
 		location *= Screen.height;
 		Ray ray = Camera.main.ScreenPointToRay( location );

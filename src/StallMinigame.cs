@@ -103,6 +103,8 @@ public class StallMinigame : MonoBehaviour {
 	}
 	
 	void CompleteMinigame( bool disableTutorial ) {
+		// Completes once: a death during the slide-out must not repeat it.
+		MessagePasser.unsubscribe( "player-death", OnPlayerDeath );
 		enabled = false;
 		BehaviourDisabler.Broadcast( "attack-stalled", true );
 		MessagePasser.send( "attack-stalled-ended", null );
@@ -128,7 +130,7 @@ public class StallMinigame : MonoBehaviour {
 	}
 	
 	void OnPlayerDeath( string messageType, Hashtable args ) {
-		if( this.gameObject == null ) {
+		if( this == null || this.gameObject == null ) {
 			// we're already gone
 			return;
 		}

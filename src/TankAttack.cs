@@ -167,6 +167,7 @@ public class TankAttack : ActorAttack {
 			return;
 
 		damageScript.EndVulnerable();
+		anim.SetBool("vulnerable", false);
 
 		currentState = AttackState.Idle;
 		DoAttack ();

@@ -45,6 +45,14 @@ public class TexturePackerAtlas
 		
 		IDictionary frames = json["frames"] as IDictionary;
 		
+		// The array export lists the frames with their names under "filename"; key them by name.
+		if (frames == null)
+		{
+			frames = new Dictionary<string, object>();
+			foreach (IDictionary f in json["frames"] as IList)
+				frames[f["filename"]] = f;
+		}
+		
 		// frames is read as a name-keyed object; each key becomes the sprite name.
 		foreach (string frame in frames.Keys)
 		{
@@ -105,12 +113,12 @@ public class TexturePackerAtlas
 			
 			// flip y axis because Texture Packer is pre-Unity, tends to range from 0 at the bottom upwards
 			// and we need to range from 0 at the top down (I think).
-			uvFrame = new Rect((float)frame["x"], atlas.textureSize.y - (float)frame["y"], (float)frame["w"], (float)frame["h"]);
+			uvFrame = new Rect((float)frame["x"], atlas.textureSize.y - (float)frame["y"] - (float)frame["h"], (float)frame["w"], (float)frame["h"]);
 			
 			IDictionary sss = json["spriteSourceSize"] as IDictionary;
 			
 			// Copied unchanged, without the y flip applied to uvFrame; there y becomes texture
-			// height minus frame y, e.g. 1024 - 100 = 924.
+			// height minus frame y and height, e.g. 1024 - 100 - 24 = 900.
 			spriteFrame = new Rect((float)sss["x"], (float)sss["y"], (float)sss["w"], (float)sss["h"]);
 		}
 	}

@@ -28,6 +28,6 @@ public class TexturePackerSprite : MonoBehaviour
 		
 		// uvFrame.y is already flipped to count from the bottom.
 		renderer.material.mainTextureScale = new Vector2(frame.width / size.x, frame.height / size.y);
-		renderer.material.mainTextureOffset = new Vector2(frame.x / size.x, (frame.y - frame.height) / size.y);
+		renderer.material.mainTextureOffset = new Vector2(frame.x / size.x, frame.y / size.y);
 	}
 }

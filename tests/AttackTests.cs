@@ -173,6 +173,7 @@ public class AttackTests
 		}
 		Assert.True(weak.enabled);
 		Assert.True(Play.UntilDismissing(() => !weak.enabled, 4));
+		Assert.False(tank.GetComponent<Animator>().GetBool("vulnerable"));
 		Assert.True(block());
 		Assert.True(block());
 		Assert.False(weak.enabled);

@@ -149,6 +149,22 @@ public class EffectsTests
 	}
 
 	[Fact]
+	public void AtlasFramesReadFromEitherExportCountFromTheBottomOfTheTexture()
+	{
+		Dictionary<string, object> hash = (Dictionary<string, object>)Json.Deserialize(Resources.Load<TextAsset>("rat-atlas").text);
+		Dictionary<string, object> array = new Dictionary<string, object>(hash);
+		array["frames"] = ((Dictionary<string, object>)hash["frames"])
+			.Select(e => (object)new Dictionary<string, object>((Dictionary<string, object>)e.Value) { ["filename"] = e.Key }).ToList();
+		foreach (IDictionary json in new[] { hash, array })
+		{
+			TexturePackerAtlas atlas = new TexturePackerAtlas(json);
+			Assert.Equal(new[] { "rat-0", "rat-1", "rat-2", "rat-3" }, atlas.SpriteNames);
+			Assert.Equal(new Rect(64, 32, 64, 32), atlas.GetSprite("rat-1").uvFrame);
+			Assert.Equal(new Rect(0, 0, 64, 32), atlas.GetSprite("rat-2").uvFrame);
+		}
+	}
+
+	[Fact]
 	public void MaterialVariationsAndDismemberMaterialsAreFoundByName()
 	{
 		Play.Start();
