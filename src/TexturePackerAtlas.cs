@@ -111,8 +111,8 @@ public class TexturePackerAtlas
 			
 			IDictionary frame = json["frame"] as IDictionary;
 			
-			// flip y axis because Texture Packer is pre-Unity, tends to range from 0 at the bottom upwards
-			// and we need to range from 0 at the top down (I think).
+			// flip y axis because Texture Packer counts from 0 at the top down and Unity from 0 at the
+			// bottom up, so the frame's bottom edge is the texture height less its y and height.
 			uvFrame = new Rect((float)frame["x"], atlas.textureSize.y - (float)frame["y"] - (float)frame["h"], (float)frame["w"], (float)frame["h"]);
 			
 			IDictionary sss = json["spriteSourceSize"] as IDictionary;
